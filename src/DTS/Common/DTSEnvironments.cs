@@ -45,7 +45,7 @@ namespace lorrevia.com.DTS.Common
             {
                 if (s_DTSEnvironments == null)
                 {
-                    using ((new WaitMutex("lorrevia.com.DTS.Common.DTSEnvironments")))
+                    using (new WaitMutex("lorrevia.com.DTS.Common.DTSEnvironments"))
                     {
                         if (s_DTSEnvironments == null)
                         {

@@ -100,7 +100,7 @@ namespace lorrevia.com.DTS.Common
             {
                 if (s_INIDTSEnvironments == null)
                 {
-                    using ((new WaitMutex(c_WaitMutexString)))
+                    using (new WaitMutex(c_WaitMutexString))
                     {
                         if (s_INIDTSEnvironments == null)
                         {
