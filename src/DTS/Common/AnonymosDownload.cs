@@ -25,9 +25,9 @@ namespace lorrevia.com.DTS.Common
             // 一意の鍵を作成
             var crypto = new CryptoP1(inAnonymousDownloadPassword + inAnonymousDownloadAuthorizationTime.SaveDateTimeWithMillisec + c_AlphaKey);
             crypto.Padding = false;
-            byte[] foundBytes = ConvertMethod.HexString2Byte(inUploadID + inOwnerID);
-            foundBytes = crypto.Encode(foundBytes);
-            return ConvertMethod.Byte2HexString(foundBytes);
+            byte[] w_Bytes = ConvertMethod.HexString2Byte(inUploadID + inOwnerID);
+            w_Bytes = crypto.Encode(w_Bytes);
+            return ConvertMethod.Byte2HexString(w_Bytes);
         }
 
         /// <summary>
@@ -78,25 +78,25 @@ namespace lorrevia.com.DTS.Common
 
             // Keyから復元
 
-            byte[] foundBytes = ConvertMethod.HexString2Byte(inKey);
+            byte[] w_Bytes = ConvertMethod.HexString2Byte(inKey);
             try
             {
                 var crypto = new CryptoP1(inAnonymousDownloadPassword + inAnonymousDownloadAuthorizationTimeString + c_AlphaKey);
                 crypto.Padding = false;
-                foundBytes = crypto.Decode(foundBytes);
+                w_Bytes = crypto.Decode(w_Bytes);
             }
             catch
             {
                 return false;
             }
-            if (foundBytes.Length != 32)
+            if (w_Bytes.Length != 32)
             {
                 return false;
             }
 
             // DataIDを切り分けます
 
-            string w_HexString = ConvertMethod.Byte2HexString(foundBytes);
+            string w_HexString = ConvertMethod.Byte2HexString(w_Bytes);
             outUploadID = w_HexString.Substring(0, 32);
             outOwnerID = w_HexString.Substring(32, 32);
             return true;
