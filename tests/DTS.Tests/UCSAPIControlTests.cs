@@ -49,9 +49,9 @@ namespace lorrevia.com.DTS.Tests
             return new INIRelayENV(w_Folder);
         }
 
-        private static Dictionary<string, string> doArguments(string inB)
+        private static Dictionary<string, string> doArguments(string inValueOfB)
         {
-            return new Dictionary<string, string> { { "a", "1" }, { "b", inB } };
+            return new Dictionary<string, string> { { "a", "1" }, { "b", inValueOfB } };
         }
 
         [Fact]
